@@ -1,0 +1,79 @@
+namespace LineCounterPrototype.Tests
+{
+	#region Using Directives
+
+	using System;
+	using System.IO;
+	using System.Linq;
+	using System.Text.RegularExpressions;
+	using System.Windows.Forms;
+	using System.Xml.Linq;
+	using Xunit;
+
+	#endregion
+
+	/// <summary>
+	/// Counts a folder through the main window, as Main shows it.
+	/// </summary>
+	public class MainFormTests : IDisposable
+	{
+		private string m_folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		private string m_results;
+		private MainForm m_form = new MainForm();
+
+		public MainFormTests()
+		{
+			m_results = m_folder + ".xml";
+			Directory.CreateDirectory(Path.Combine(m_folder, "web"));
+			m_form.Show();
+		}
+
+		public void Dispose()
+		{
+			m_form.Close();
+			Directory.Delete(m_folder, true);
+			File.Delete(m_results);
+		}
+
+		private string Process(string folder, string outputFile)
+		{
+			m_form.Controls.Find("Project folder", true)[0].Text = folder;
+			m_form.Controls.Find("Results file", true)[0].Text = outputFile;
+			((Button)m_form.Controls.Find("Process", true)[0]).PerformClick();
+			return m_form.Controls.Find("Summary", true)[0].Text;
+		}
+
+		[Fact]
+		public void ProcessCountsTheFolderAndShowsTheSummary()
+		{
+			File.WriteAllText(Path.Combine(m_folder, "A.java"), "class A {\n\t// note\n}\n");
+			File.WriteAllText(Path.Combine(m_folder, "web", "i.jsp"), "<%@ page import=\"x\" %>\n<p>hi</p>\n");
+			File.WriteAllText(Path.Combine(m_folder, "readme.txt"), "text");
+
+			string summary = Process(m_folder, m_results);
+			string first = File.ReadAllText(m_results);
+			Assert.Equal(summary, Process(m_folder, m_results));
+			Assert.Equal(first, File.ReadAllText(m_results));
+
+			Assert.Equal(new[] {"Java Files=1", "JSP Files=1", "Other Files=1", "Total=3",
+				"Blank Lines=2", "Commented Lines=1", "Source Code Lines=3", "HTML Code Lines=1", "Total=7",
+				"TagLib Directives=0", "Page Directives=1", "Include Directives=0", "Total Directives=1"},
+				XElement.Parse(first).Descendants().Where(e => e.Attribute("Name") != null)
+				.Select(e => e.Attribute("Name").Value + "=" + e.Attribute("Value").Value));
+			char slash = Path.DirectorySeparatorChar;
+			Assert.Equal(new[] {slash + "A.java", slash + "web" + slash + "i.jsp"},
+				XElement.Parse(first).Descendants("File").Select(e => e.Value.Trim()).OrderBy(n => n));
+			Assert.Equal("Processed files .java 1 .jsp 1 others 1 Total Files 3 "
+				+ "Source Code Metrics Java source code lines 3 HTML code lines 1 Commented lines 1 Blank lines 2 Total Lines 7 "
+				+ "JSP Directive Metrics TagLib Directives 0 Page Directives 1 Include Directives 0 Total Directives 1",
+				Regex.Replace(summary, @"\s+", " ").Trim());
+		}
+
+		[Fact]
+		public void ProcessOfAMissingFolderShowsTheErrorAndWritesNothing()
+		{
+			Assert.Equal(1, MessageBoxes.CloseAll(() => Process(Path.Combine(m_folder, "missing"), m_results)));
+			Assert.False(File.Exists(m_results));
+		}
+	}
+}
