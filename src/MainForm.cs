@@ -43,6 +43,7 @@ namespace LineCounterPrototype
 			m_send.Name = "Send";
 			m_send.Text = "Send";
 			m_send.SetBounds(220, 100, 100, 25);
+			m_send.Click += new EventHandler(Send_Click);
 
 			m_summary.Name = "Summary";
 			m_summary.ReadOnly = true;
@@ -98,6 +99,28 @@ namespace LineCounterPrototype
 			}
 			Utils.CreateXmlFile();
 			m_summary.Rtf = Utils.CreateText();
+		}
+
+		/// <summary>
+		/// Mails the results file and the summary to the address held in the registry.
+		/// </summary>
+		private void Send_Click(object sender, EventArgs e)
+		{
+			if (!Utils.IsValidAdress(m_email.Text))
+			{
+				Utils.ErrorMessage("The e-mail address is not valid.", MessageBoxIcon.Error);
+				return;
+			}
+
+			switch (Utils.SendInfoMail(m_email.Text, Globals.OutputFile, Utils.CreateText()))
+			{
+				case Utils.MailResult.NoHaveClient:
+					Utils.ErrorMessage(Utils.Email_NotCliente + " " + Utils.Email_RememberNote, MessageBoxIcon.Warning);
+					break;
+				case Utils.MailResult.GeneralError:
+					Utils.ErrorMessage(Utils.Email_UnableSend + " " + Utils.Email_RememberNote, MessageBoxIcon.Warning);
+					break;
+			}
 		}
 
 		#endregion

@@ -3,7 +3,9 @@ namespace LineCounterPrototype.Tests
 	#region Using Directives
 
 	using System;
+	using System.Diagnostics;
 	using System.IO;
+	using System.Net.Sockets;
 	using System.Linq;
 	using System.Text.RegularExpressions;
 	using System.Windows.Forms;
@@ -33,6 +35,30 @@ namespace LineCounterPrototype.Tests
 			m_form.Close();
 			Directory.Delete(m_folder, true);
 			File.Delete(m_results);
+		}
+
+		/// <summary>
+		/// Starts the SMTP server on localhost port 25 and waits until it takes connections.
+		/// </summary>
+		private static Process StartMailServer()
+		{
+			ProcessStartInfo start = new ProcessStartInfo("/usr/bin/python3", "-m aiosmtpd -n -l 127.0.0.1:25");
+			start.UseShellExecute = false;
+			start.RedirectStandardOutput = true;
+			start.EnvironmentVariables["PYTHONUNBUFFERED"] = "1";
+			Process server = System.Diagnostics.Process.Start(start);
+			for (int tries = 0; ; tries++)
+			{
+				try
+				{
+					new TcpClient("127.0.0.1", 25).Close();
+					return server;
+				}
+				catch (SocketException) when (tries < 100)
+				{
+					System.Threading.Thread.Sleep(100);
+				}
+			}
 		}
 
 		private string Process(string folder, string outputFile)
@@ -67,6 +93,32 @@ namespace LineCounterPrototype.Tests
 				+ "Source Code Metrics Java source code lines 3 HTML code lines 1 Commented lines 1 Blank lines 2 Total Lines 7 "
 				+ "JSP Directive Metrics TagLib Directives 0 Page Directives 1 Include Directives 0 Total Directives 1",
 				Regex.Replace(summary, @"\s+", " ").Trim());
+		}
+
+		[Fact]
+		public void SendMailsTheResultsToTheAddressInTheRegistry()
+		{
+			File.WriteAllText(Path.Combine(m_folder, "A.java"), "class A {}\n");
+			Process(m_folder, m_results);
+			m_form.Controls.Find("E-mail address", true)[0].Text = "me@example.org";
+			Process server = StartMailServer();
+			int shown;
+			try
+			{
+				shown = MessageBoxes.CloseAll(((Button)m_form.Controls.Find("Send", true)[0]).PerformClick);
+			}
+			finally
+			{
+				server.Kill();
+			}
+			string received = server.StandardOutput.ReadToEnd();
+
+			Assert.Equal(1, shown);
+			Assert.Equal(2, received.Split(new[] {"MESSAGE FOLLOWS"}, StringSplitOptions.None).Length);
+			Assert.Contains("From: <me@example.org>", received);
+			Assert.Contains("To: <info@metrics-vendor.example>", received);
+			Assert.Contains(Utils.CreateText(), received);
+			Assert.Contains("Content-Disposition: attachment; filename=\"" + Path.GetFileName(m_results) + "\"", received);
 		}
 
 		[Fact]
