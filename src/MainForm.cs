@@ -125,6 +125,9 @@ namespace LineCounterPrototype
 
 		#endregion
 
+		/// <summary>
+		/// Shows the main window until it is closed.
+		/// </summary>
 		[STAThread]
 		static void Main()
 		{
