@@ -13,10 +13,9 @@ namespace LineCounterPrototype
 		public static string	InputDir				= "";
 		public static string	OutputFile				= "";
 		/// <summary>
-		/// Read once when the class is first used; a missing registry key makes OpenSubKey return
-		/// null and the GetValue call then throws during type initialization.
+		/// Read once when the class is first used; a missing registry key leaves it null.
 		/// </summary>
-		public static string	EMailAddress			= (string)((RegistryKey)Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ZENLETIA\JLCA Companion Metrics Utility")).GetValue("EMailAddress");
+		public static string	EMailAddress			= (string)((RegistryKey)Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ZENLETIA\JLCA Companion Metrics Utility"))?.GetValue("EMailAddress");
 		public static int		JavaFiles				= 0;
 		public static int		JspFiles				= 0;
 		public static int		OtherFiles				= 0;

@@ -5,6 +5,7 @@ namespace LineCounterPrototype
 	using System;
 	using System.Collections;
 	using System.IO;
+	using System.Windows.Forms;
 	
 	#endregion
 	
@@ -158,11 +159,10 @@ namespace LineCounterPrototype
 					if(current == '\\' || current == '\'')
 					{
 						// An escaped quote or backslash that is directly followed by a quote
-						// closes the literal; both characters are consumed.
+						// closes the literal; the closing quote is consumed.
 						if (bufferFile.Peek() == '\'')
 						{
 							// Leave the quotation mark
-							current = bufferFile.Read();
 							current = bufferFile.Read();
 							return;
 						}
@@ -269,14 +269,13 @@ namespace LineCounterPrototype
 					// it.
 					m_currentFileCounters = Globals.GetFileCounter(fileName);
 					
-					// This is an extension test. Example: "A.java" has length 6 and ".java" at
-					// index 1, so 1 == 6 - 5. Files with other extensions are opened but not
-					// counted.
-					if (fileName.IndexOf(".java") == (fileName.Length - 5))
+					// This is an extension test, in any case. Files with other extensions are
+					// opened but not counted.
+					if (fileName.EndsWith(".java", StringComparison.OrdinalIgnoreCase))
 					{
 						ProcessJavaFile(bufferFile, false);
 					}
-					else if (fileName.IndexOf(".jsp") == (fileName.Length - 4))
+					else if (fileName.EndsWith(".jsp", StringComparison.OrdinalIgnoreCase))
 					{
 						ProcessJSPFile(bufferFile);
 					}
@@ -285,8 +284,9 @@ namespace LineCounterPrototype
 				}
 								
 			}
-			catch(Exception )
+			catch(Exception ex)
 			{
+				Utils.ErrorMessage("The following error occurred while reading " + fileName + ": " + ex.Message, MessageBoxIcon.Error);
 			}
 		}
 		
@@ -300,9 +300,10 @@ namespace LineCounterPrototype
 		{
 			// Line state: a comment marks the line COMMENTED only while it is still NOT_SOURCE, so
 			// a line with both code and a comment counts as source.
-			int sourceValue = NOT_SOURCE;//Whether a blank line (0), commented line (1) or source code line (2)
+			// Inside a JSP scriptlet the line of the "<%" is already a source line.
+			int sourceValue = exitOnJSPTag ? SOURCE : NOT_SOURCE;//Whether a blank line (0), commented line (1) or source code line (2)
 			int previous    = ' '; //Previous character read
-			int current     = bufferFile.Read(); // Current character read
+			int current     = ' '; // Current character read
 			
 			while(previous != -1)
 			{
@@ -311,8 +312,9 @@ namespace LineCounterPrototype
 				
 				if(previous == -1 || current == -1) 
 				{
-					// The last line is counted here even when it has no trailing newline.
-					ContextEvaluator(sourceValue);
+					// The last line is counted here when it has no trailing newline.
+					if(previous != '\n')
+						ContextEvaluator(sourceValue);
 					return;
 				}
 				if(current == '/' || current == '*')
@@ -404,7 +406,8 @@ namespace LineCounterPrototype
 				
 				if(previous == -1 || current == -1) 
 				{
-					ContextEvaluator(sourceValue);
+					if(previous != '\n')
+						ContextEvaluator(sourceValue);
 					return;
 				}
 				// The checks are tried in order, so "<%--" must be tested before "<%@" and "<%",

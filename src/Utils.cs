@@ -57,6 +57,7 @@ namespace LineCounterPrototype
 				RegistryKey hackey = Registry.LocalMachine.OpenSubKey("software\\clients\\mail");
 				if( hackey != null && hackey.SubKeyCount > 0)
 				{
+					hackey.Close();
 					// Processing Destination email address
 					string to = Globals.EMailAddress;
 
@@ -78,6 +79,8 @@ namespace LineCounterPrototype
 				}
 				else
 				{
+					if (hackey != null)
+						hackey.Close();
 					result = Utils.MailResult.NoHaveClient;
 				}
 			}
@@ -112,7 +115,7 @@ namespace LineCounterPrototype
 				//Exist .
 				address.IndexOf('.') != -1 && address.LastIndexOf('.') > 2 && address.LastIndexOf('.') < address.Length - 1 &&
 				//Exist one . after @ with text between them
-				address.LastIndexOf('.') - address.LastIndexOf('@') > 0  &&
+				address.LastIndexOf('.') - address.LastIndexOf('@') > 1  &&
 				//Not exist space
 				address.IndexOf(' ') == -1;			
 		}
@@ -136,11 +139,12 @@ namespace LineCounterPrototype
 		/// </summary>
 		public static void CreateXmlFile()
 		{
+			TextWriter tw = null;
 			try
 			{
-				// Creates or overwrites the output file; any exception in this method is
-				// swallowed, so the caller gets no signal that the report was not written.
-				TextWriter tw = File.CreateText(Globals.OutputFile);
+				// Creates or overwrites the output file; any exception in this method closes it
+				// and is shown to the user.
+				tw = File.CreateText(Globals.OutputFile);
 
 				tw.WriteLine("<Results>");
 
@@ -193,7 +197,7 @@ namespace LineCounterPrototype
 					// InputDir "C:\src" is written as "\a\B.java".
 					fileName = file.Remove(0,Globals.InputDir.Length);
 
-					tw.Write( " " + fileName + " </File>\n");
+					tw.Write( " " + System.Security.SecurityElement.Escape(fileName) + " </File>\n");
 
 				}
 
@@ -204,8 +208,11 @@ namespace LineCounterPrototype
 				tw.Flush();
 				tw.Close();
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
+				if (tw != null)
+					tw.Close();
+				ErrorMessage("The following error occurred while writing the results file: " + ex.Message, MessageBoxIcon.Error);
 			}
 
 		}

@@ -73,7 +73,7 @@ namespace LineCounterPrototype.Tests
 		public void ProcessCountsTheFolderAndShowsTheSummary()
 		{
 			File.WriteAllText(Path.Combine(m_folder, "A.java"), "class A {\n\t// note\n}\n");
-			File.WriteAllText(Path.Combine(m_folder, "web", "i.jsp"), "<%@ page import=\"x\" %>\n<p>hi</p>\n");
+			File.WriteAllText(Path.Combine(m_folder, "web", "a&b.jsp"), "<%@ page import=\"x\" %>\n<p>hi</p>\n");
 			File.WriteAllText(Path.Combine(m_folder, "readme.txt"), "text");
 
 			string summary = Process(m_folder, m_results);
@@ -82,15 +82,15 @@ namespace LineCounterPrototype.Tests
 			Assert.Equal(first, File.ReadAllText(m_results));
 
 			Assert.Equal(new[] {"Java Files=1", "JSP Files=1", "Other Files=1", "Total=3",
-				"Blank Lines=2", "Commented Lines=1", "Source Code Lines=3", "HTML Code Lines=1", "Total=7",
+				"Blank Lines=0", "Commented Lines=1", "Source Code Lines=3", "HTML Code Lines=1", "Total=5",
 				"TagLib Directives=0", "Page Directives=1", "Include Directives=0", "Total Directives=1"},
 				XElement.Parse(first).Descendants().Where(e => e.Attribute("Name") != null)
 				.Select(e => e.Attribute("Name").Value + "=" + e.Attribute("Value").Value));
 			char slash = Path.DirectorySeparatorChar;
-			Assert.Equal(new[] {slash + "A.java", slash + "web" + slash + "i.jsp"},
+			Assert.Equal(new[] {slash + "A.java", slash + "web" + slash + "a&b.jsp"},
 				XElement.Parse(first).Descendants("File").Select(e => e.Value.Trim()).OrderBy(n => n));
 			Assert.Equal("Processed files .java 1 .jsp 1 others 1 Total Files 3 "
-				+ "Source Code Metrics Java source code lines 3 HTML code lines 1 Commented lines 1 Blank lines 2 Total Lines 7 "
+				+ "Source Code Metrics Java source code lines 3 HTML code lines 1 Commented lines 1 Blank lines 0 Total Lines 5 "
 				+ "JSP Directive Metrics TagLib Directives 0 Page Directives 1 Include Directives 0 Total Directives 1",
 				Regex.Replace(summary, @"\s+", " ").Trim());
 		}
@@ -122,10 +122,11 @@ namespace LineCounterPrototype.Tests
 		}
 
 		[Fact]
-		public void ProcessOfAMissingFolderShowsTheErrorAndWritesNothing()
+		public void ProcessShowsAnErrorForAMissingFolderOrAResultsFileThatCannotBeWritten()
 		{
 			Assert.Equal(1, MessageBoxes.CloseAll(() => Process(Path.Combine(m_folder, "missing"), m_results)));
 			Assert.False(File.Exists(m_results));
+			Assert.Equal(1, MessageBoxes.CloseAll(() => Process(m_folder, Path.Combine(m_folder, "missing", "results.xml"))));
 		}
 	}
 }
