@@ -15,7 +15,7 @@ namespace LineCounterPrototype
 		/// <summary>
 		/// Read once when the class is first used; a missing registry key leaves it null.
 		/// </summary>
-		public static string	EMailAddress			= (string)((RegistryKey)Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ZENLETIA\JLCA Companion Metrics Utility"))?.GetValue("EMailAddress");
+		public static string	EMailAddress			= (string)Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ZENLETIA\JLCA Companion Metrics Utility")?.GetValue("EMailAddress");
 		public static int		JavaFiles				= 0;
 		public static int		JspFiles				= 0;
 		public static int		OtherFiles				= 0;

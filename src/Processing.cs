@@ -390,9 +390,6 @@ namespace LineCounterPrototype
 		/// <param name="bufferFile">MyStreamReader thats is the source of the code input</param>
 		public void ProcessJSPFile(MyStreamReader bufferFile)
 		{
-			int tagLibDirective = TAGLIB_DIRECTIVE;
-			int pageDirective = PAGE_DIRECTIVE;
-			int includeDirective = INCLUDE_DIRECTIVE;
 			// Same precedence as in Java files, but text outside tags makes the line HTML, and a
 			// "<%" block makes it SOURCE.
 			int sourceValue = NOT_SOURCE;//Whether a commented line (1) or source code line (2)
@@ -481,15 +478,15 @@ namespace LineCounterPrototype
 						}
 						else if(bufferFile.IsNextString("taglib", current , false , true))
 						{
-							ContextEvaluator(tagLibDirective);
+							ContextEvaluator(TAGLIB_DIRECTIVE);
 						}
 						else if(bufferFile.IsNextString("page", current, false, true))
 						{
-							ContextEvaluator(pageDirective);
+							ContextEvaluator(PAGE_DIRECTIVE);
 						}
 						else if(bufferFile.IsNextString("include", current, false, true))
 						{
-							ContextEvaluator(includeDirective);
+							ContextEvaluator(INCLUDE_DIRECTIVE);
 						}
 						else if(previous != '\\' && current == '\"')
 						{

@@ -58,12 +58,9 @@ namespace LineCounterPrototype
 				if( hackey != null && hackey.SubKeyCount > 0)
 				{
 					hackey.Close();
-					// Processing Destination email address
-					string to = Globals.EMailAddress;
-
 					//Creating instance of MailMessage
 					MailMessage msg = new MailMessage();
-					msg.To			= to;
+					msg.To			= Globals.EMailAddress;
 					msg.From		= from;
 					msg.Subject		= "Analysis Results – JLCA Companion";
 					msg.Body		= body;
