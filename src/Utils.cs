@@ -54,10 +54,10 @@ namespace LineCounterPrototype
 			{
 				// A mail client counts as installed only when this registry key exists and has at
 				// least one subkey; otherwise nothing is sent and NoHaveClient is returned.
-				RegistryKey hackey = Registry.LocalMachine.OpenSubKey("software\\clients\\mail");
-				if( hackey != null && hackey.SubKeyCount > 0)
+				RegistryKey mailClientsKey = Registry.LocalMachine.OpenSubKey("software\\clients\\mail");
+				if( mailClientsKey != null && mailClientsKey.SubKeyCount > 0)
 				{
-					hackey.Close();
+					mailClientsKey.Close();
 					//Creating instance of MailMessage
 					MailMessage msg = new MailMessage();
 					msg.To			= Globals.EMailAddress;
@@ -76,8 +76,8 @@ namespace LineCounterPrototype
 				}
 				else
 				{
-					if (hackey != null)
-						hackey.Close();
+					if (mailClientsKey != null)
+						mailClientsKey.Close();
 					result = Utils.MailResult.NoHaveClient;
 				}
 			}
