@@ -46,7 +46,7 @@ namespace LineCounterPrototype.Tests
 			start.UseShellExecute = false;
 			start.RedirectStandardOutput = true;
 			start.EnvironmentVariables["PYTHONUNBUFFERED"] = "1";
-			Process server = System.Diagnostics.Process.Start(start);
+			Process server = Process.Start(start);
 			for (int tries = 0; ; tries++)
 			{
 				try
@@ -61,7 +61,7 @@ namespace LineCounterPrototype.Tests
 			}
 		}
 
-		private string Process(string folder, string outputFile)
+		private string ClickProcess(string folder, string outputFile)
 		{
 			m_form.Controls.Find("Project folder", true)[0].Text = folder;
 			m_form.Controls.Find("Results file", true)[0].Text = outputFile;
@@ -76,9 +76,9 @@ namespace LineCounterPrototype.Tests
 			File.WriteAllText(Path.Combine(m_folder, "web", "a&b.jsp"), "<%@ page import=\"x\" %>\n<p>hi</p>\n");
 			File.WriteAllText(Path.Combine(m_folder, "readme.txt"), "text");
 
-			string summary = Process(m_folder, m_results);
+			string summary = ClickProcess(m_folder, m_results);
 			string first = File.ReadAllText(m_results);
-			Assert.Equal(summary, Process(m_folder, m_results));
+			Assert.Equal(summary, ClickProcess(m_folder, m_results));
 			Assert.Equal(first, File.ReadAllText(m_results));
 
 			Assert.Equal(new[] {"Java Files=1", "JSP Files=1", "Other Files=1", "Total=3",
@@ -99,7 +99,7 @@ namespace LineCounterPrototype.Tests
 		public void SendMailsTheResultsToTheAddressInTheRegistry()
 		{
 			File.WriteAllText(Path.Combine(m_folder, "A.java"), "class A {}\n");
-			Process(m_folder, m_results);
+			ClickProcess(m_folder, m_results);
 			m_form.Controls.Find("E-mail address", true)[0].Text = "me@example.org";
 			Process server = StartMailServer();
 			int shown;
@@ -124,9 +124,9 @@ namespace LineCounterPrototype.Tests
 		[Fact]
 		public void ProcessShowsAnErrorForAMissingFolderOrAResultsFileThatCannotBeWritten()
 		{
-			Assert.Equal(1, MessageBoxes.CloseAll(() => Process(Path.Combine(m_folder, "missing"), m_results)));
+			Assert.Equal(1, MessageBoxes.CloseAll(() => ClickProcess(Path.Combine(m_folder, "missing"), m_results)));
 			Assert.False(File.Exists(m_results));
-			Assert.Equal(1, MessageBoxes.CloseAll(() => Process(m_folder, Path.Combine(m_folder, "missing", "results.xml"))));
+			Assert.Equal(1, MessageBoxes.CloseAll(() => ClickProcess(m_folder, Path.Combine(m_folder, "missing", "results.xml"))));
 		}
 	}
 }
