@@ -125,6 +125,8 @@ namespace LineCounterPrototype
 
 		#endregion
 
+		#region Main
+
 		/// <summary>
 		/// Shows the main window until it is closed.
 		/// </summary>
@@ -133,5 +135,7 @@ namespace LineCounterPrototype
 		{
 			Application.Run(new MainForm());
 		}
+
+		#endregion
 	}
 }
